@@ -778,6 +778,8 @@ namespace GetDataClient
                 while (true)
                 {
                
+                    // The call-length flag i is for the message at hand.
+                    i = 0;
                     // Receive blocks until a datagram arrives and overwrites ep with the sender's
                     // address. Because of this, messages from any host are accepted.
                     byte[] buffer = socket.Receive(ref ep);
@@ -867,9 +869,8 @@ namespace GetDataClient
                                     {
 
 
-                                        // i is only ever incremented in this loop and is never
-                                        // reset. Once any message has raised it, no later message
-                                        // reaches the database write.
+                                        // i is reset for each message, so only this message's
+                                        // call can stop the database write.
                                         if (i == 0)
                                         {
                                             int duplicateCounter;
@@ -1083,12 +1084,12 @@ namespace GetDataClient
                                     if (lengthCALL < 4)
                                     {
                                         i = i + 1;
+                                    }
 
-                                        if (lengthCALL > 6)
-                                        {
-                                            Console.WriteLine("failed call long2 =" + lengthCALL.ToString());
-                                            i = i + 1;
-                                        }
+                                    if (lengthCALL > 6)
+                                    {
+                                        Console.WriteLine("failed call long2 =" + lengthCALL.ToString());
+                                        i = i + 1;
                                     }
                                 }
 
@@ -1097,8 +1098,8 @@ namespace GetDataClient
                                 {
 
                                     // This branch handles a 4-character grid with no spaces. No
-                                    // call-length check is made here, so the write depends only on
-                                    // i being 0.
+                                    // call-length check is made here, and i is raised only on the
+                                    // other branches, so every such message is written.
                                     if (i == 0)
                                     {
                                         int duplicateCounter;
@@ -1261,8 +1262,6 @@ namespace GetDataClient
 
                                     {
 
-                                        // This message prints whenever i is nonzero, whatever
-                                        // earlier message raised it.
                                         Console.WriteLine("failed to write due to long call on 2: " + OUTFROMCALL);
                                     }
 
