@@ -12,18 +12,6 @@
 #include <string.h>
 #include <strings.h>
 
-// Appends n bytes when they fit within Length; returns 0 when they don't.
-static int put(char *buffer, int *used, int Length, const char *bytes, int n)
-{
-    if (*used + n > Length)
-    {
-        return 0;
-    }
-    memcpy(buffer + *used, bytes, n);
-    *used += n;
-    return 1;
-}
-
 // Looks CallSign up, ignoring case; writes the record's fields in their order, each as its marker
 // (the UTF-8 bytes of the code point) and its value, then a NUL. Returns 1 when found, 0 when the
 // call is not in the file and -1 when the file can't be opened.
@@ -97,16 +85,19 @@ int LookupCallSign(const char *Path, const char *CallSign, int Length, char *buf
             markerSize = 2;
         }
         value++;
-        if (!put(buffer, &used, Length, marker, markerSize))
-        {
-            break;
-        }
-        int room = Length - used;
         int valueSize = size - (int) (value - field);
-        if (!put(buffer, &used, Length, value, valueSize < room ? valueSize : room))
+        if (used + markerSize > Length)
         {
             break;
         }
+        memcpy(buffer + used, marker, markerSize);
+        used += markerSize;
+        if (valueSize > Length - used)
+        {
+            valueSize = Length - used;
+        }
+        memcpy(buffer + used, value, valueSize);
+        used += valueSize;
     }
     buffer[used] = '\0';
     return 1;
