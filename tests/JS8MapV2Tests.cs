@@ -18,6 +18,7 @@ namespace Tests
             var process = Built.Start("JS8MapV2", folder);
             string output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
+            Directory.Delete(folder, true);
 
             Assert.Equal("Jane Roe 41.58 -93.62 EN31bo", output.Trim());
             Assert.Equal(0, process.ExitCode);
