@@ -20,11 +20,11 @@ namespace GetDataClient
         public static string serverPort = "";
         static void Main(string[] args)
         {
-            // With no arguments, serverPort stays empty. Startup continues, and the port later
-            // falls back to 0 when parsing fails.
+            // With no arguments there is no port to listen on, so startup ends here.
             if (args == null || args.Length < 1)
             {
                 Console.WriteLine("unable to launch missing argument");
+                return;
             }
 
             else
