@@ -770,34 +770,34 @@ namespace GetDataClient
             UdpClient socket = new UdpClient(port);
             try
             {
-                int i = 0;
-                int j = 0;
-                int l = 0;
+                int callLengthErrors = 0;
+                int gridLengthErrors = 0;
+                int incompleteMessages = 0;
 
                 // The loop never exits on its own; the only way out is an exception.
                 while (true)
                 {
                
-                    // The call-length flag i is for the message at hand.
-                    i = 0;
+                    // callLengthErrors is for the message at hand.
+                    callLengthErrors = 0;
                     // Receive blocks until a datagram arrives and overwrites ep with the sender's
                     // address. Because of this, messages from any host are accepted.
                     byte[] buffer = socket.Receive(ref ep);
                     // ASCII decoding turns every byte above 127 into '?'. Non-ASCII characters in
                     // a call or grid therefore arrive altered.
-                    string textFromFile = Encoding.ASCII.GetString(buffer);
+                    string messageText = Encoding.ASCII.GetString(buffer);
 
                     // These checks look at the raw text, are case-sensitive, and run before any
                     // parsing. Any datagram without both words is dropped without being parsed.
-                    if (textFromFile.Contains("CALL"))
+                    if (messageText.Contains("CALL"))
                     {
 
-                        if (textFromFile.Contains("GRID"))
+                        if (messageText.Contains("GRID"))
                         {
                             
                             // The parsed object is dynamic, so a missing or misspelled member is
                             // only detected at run time.
-                            dynamic json = JsonConvert.DeserializeObject(textFromFile);
+                            dynamic json = JsonConvert.DeserializeObject(messageText);
 
                             // If the message has no "params" object, json["params"] is null and
                             // reading .CALL throws. That exception ends the receive loop through
@@ -806,10 +806,11 @@ namespace GetDataClient
                             string OUTFROMGRID = json["params"].GRID;
 
                             // If the params object lacks CALL or GRID, the dynamic lookup yields
-                            // null. The message is then only counted in l and skipped.
+                            // null. The message is then only counted in incompleteMessages and
+                            // skipped.
                             if (OUTFROMCALL == null || OUTFROMGRID == null)
                             {
-                                l = l + 1;
+                                incompleteMessages = incompleteMessages + 1;
                             }
 
                             else
@@ -840,20 +841,22 @@ namespace GetDataClient
                                     // 5 and becomes "EN83" with a count of 4.
                                     lengthGRID = lengthGRID - 1;
 
-                                    // j only counts grids whose length is not 4. The write below
-                                    // is gated on i, not on j, so a grid of the wrong length is
-                                    // still stored on this path.
+                                    // gridLengthErrors only counts grids whose length is not 4. The
+                                    // write below is gated on callLengthErrors, not on
+                                    // gridLengthErrors, so a grid of the wrong length is still
+                                    // stored on this path.
                                     if (!lengthGRID.Equals(4))
                                     {
-                                        j = j + 1;
+                                        gridLengthErrors = gridLengthErrors + 1;
                                     }
 
-                                    // A call shorter than 4 characters raises i here but is not
-                                    // longer than 6, so it still enters the else branch below. The
-                                    // i == 0 check in that branch is what stops the write.
+                                    // A call shorter than 4 characters raises callLengthErrors here
+                                    // but is not longer than 6, so it still enters the else branch
+                                    // below. The callLengthErrors == 0 check in that branch is what
+                                    // stops the write.
                                     if (lengthCALL < 4)
                                     {
-                                        i = i + 1;
+                                        callLengthErrors = callLengthErrors + 1;
                                     }
 
                                     // Calls longer than 6 characters are rejected here and never
@@ -861,7 +864,7 @@ namespace GetDataClient
                                     if (lengthCALL > 6)
                                     {
                                         Console.WriteLine("failed call long1 =" + lengthCALL.ToString());
-                                        i = i + 1;
+                                        callLengthErrors = callLengthErrors + 1;
                                     }
 
                                     else
@@ -869,9 +872,9 @@ namespace GetDataClient
                                     {
 
 
-                                        // i is reset for each message, so only this message's
-                                        // call can stop the database write.
-                                        if (i == 0)
+                                        // callLengthErrors is reset for each message, so only this
+                                        // message's call can stop the database write.
+                                        if (callLengthErrors == 0)
                                         {
                                             int duplicateCounter;
                                             string dupeNumber = "";
@@ -1079,17 +1082,17 @@ namespace GetDataClient
 
                                 else if (!lengthGRID.Equals(4))
                                 {
-                                    j = j + 1;
+                                    gridLengthErrors = gridLengthErrors + 1;
 
                                     if (lengthCALL < 4)
                                     {
-                                        i = i + 1;
+                                        callLengthErrors = callLengthErrors + 1;
                                     }
 
                                     if (lengthCALL > 6)
                                     {
                                         Console.WriteLine("failed call long2 =" + lengthCALL.ToString());
-                                        i = i + 1;
+                                        callLengthErrors = callLengthErrors + 1;
                                     }
                                 }
 
@@ -1098,9 +1101,9 @@ namespace GetDataClient
                                 {
 
                                     // This branch handles a 4-character grid with no spaces. No
-                                    // call-length check is made here, and i is raised only on the
-                                    // other branches, so every such message is written.
-                                    if (i == 0)
+                                    // call-length check is made here, and callLengthErrors is raised
+                                    // only on the other branches, so every such message is written.
+                                    if (callLengthErrors == 0)
                                     {
                                         int duplicateCounter;
                                         string dupeNumber = "";
