@@ -887,10 +887,7 @@ namespace GetDataClient
                                             cmd.Parameters.Clear();
                                             cmd.Parameters.AddWithValue("@call", OUTFROMCALL);
 
-                                            // ExecuteScalar returns the count as a 64-bit integer.
-                                            // It is turned to text and back to an int before being
-                                            // compared with zero.
-                                            if (Convert.ToInt32(cmd.ExecuteScalar().ToString()) == 0)
+                                            if (Convert.ToInt32(cmd.ExecuteScalar()) == 0)
                                             {
 
                                                 duplicateCounter = 0;
@@ -931,7 +928,7 @@ namespace GetDataClient
                                                 Console.WriteLine("here is dup number after finding call in db " + dupeNumber);
                                                 duplicateCounter = Convert.ToInt32(dupeNumber);
                                                 duplicateCounter = duplicateCounter - 1;
-                                                Console.WriteLine("\n\n 1 " + OUTFROMCALL + " " + OUTFROMGRID + "Dup #" + dupeNumber.ToString());
+                                                Console.WriteLine("\n\n 1 " + OUTFROMCALL + " " + OUTFROMGRID + "Dup #" + dupeNumber);
                                             }
 
 
@@ -1115,7 +1112,7 @@ namespace GetDataClient
                                         // A count of zero means the call has no row with dup above
                                         // zero. That includes the seed row's call only if its dup
                                         // is 0.
-                                        if (Convert.ToInt32(cmd.ExecuteScalar().ToString()) == 0)
+                                        if (Convert.ToInt32(cmd.ExecuteScalar()) == 0)
                                         {
 
                                             cmd.CommandText = "SELECT count(Grid) FROM Radio_Data WHERE Grid like @grid AND Call NOT LIKE @call AND dup > 0 ";
@@ -1141,7 +1138,7 @@ namespace GetDataClient
                                             Console.WriteLine("here is dup number after finding call in db " + dupeNumber);
                                             duplicateCounter = Convert.ToInt32(dupeNumber);
                                             duplicateCounter = duplicateCounter - 1;
-                                            Console.WriteLine("\n\n 2 " + OUTFROMCALL + " " + OUTFROMGRID + "Dup #" + dupeNumber.ToString());
+                                            Console.WriteLine("\n\n 2 " + OUTFROMCALL + " " + OUTFROMGRID + "Dup #" + dupeNumber);
                                         }
 
 
